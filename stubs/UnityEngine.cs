@@ -24,7 +24,7 @@ namespace UnityEngine {
 		}
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			calls.Add(new Call { owner = this, method = methodName, due = Time.time + time, rate = repeatRate, order = Engine.calls++ });
+			calls.Add(new Call { owner = this, method = methodName, due = Time.time + time, rate = repeatRate, order = Engine.nextOrder++ });
 		}
 
 		public void CancelInvoke() {
@@ -156,7 +156,7 @@ namespace UnityEngine {
 	// The engine's own part: its objects, its frames, and the start's scene builder that LoadScene hands on to.
 	public static class Engine {
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static long calls;
+		internal static long nextOrder;
 		public static Action<string> BuildScene;
 
 		// Moves Time.time on by step, running every Invoke that falls due within it in time order;
