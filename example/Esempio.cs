@@ -12,6 +12,8 @@ using UnityEngine.SceneManagement;
 
 public static class Esempio {
 
+	static readonly string[] Bottoni = { "A", "B", "C", "D" };
+
 	// typed line: the object that holds its button, and the press
 	static readonly Dictionary<string, (string Pulsante, Action Premi)> Comandi = new Dictionary<string, (string, Action)> {
 		["1"] = ("A", () => Gioco ().Risposta (1)),
@@ -67,7 +69,7 @@ public static class Esempio {
 		}
 		new GameObject ("GameManager").AddComponent<GameManager> ();
 		foreach (string t in new[] { "DomandaT", "AT", "BT", "CT", "DT", "1", "3" }) new GameObject (t).AddComponent<Text> ();
-		foreach (string i in new[] { "A", "B", "C", "D" }) new GameObject (i).AddComponent<Image> ();
+		foreach (string i in Bottoni) new GameObject (i).AddComponent<Image> ();
 		foreach (string o in new[] { "Giusta", "Sbagliata", "Scoreboard", "RecordAvviso", "Extra" }) new GameObject (o);
 		if (scena == "Arcade") {
 			new GameObject ("TIMER").AddComponent<Image> ();
@@ -89,7 +91,7 @@ public static class Esempio {
 		List<string> righe = new List<string> { "== " + SceneManager.GetActiveScene ().name + " ==" };
 		if (Trova<Text> ("DomandaT") != null) {
 			righe.Add (Trova<Text> ("DomandaT").text);
-			foreach (string b in new[] { "A", "B", "C", "D" }) righe.Add ("  " + b + " [" + Colore (Trova<Image> (b).color) + "] " + Trova<Text> (b + "T").text);
+			foreach (string b in Bottoni) righe.Add ("  " + b + " [" + Colore (Trova<Image> (b).color) + "] " + Trova<Text> (b + "T").text);
 		}
 		if (conTimer && Trova<Image> ("TIMER") != null) righe.Add ("TIMER " + Trova<Image> ("TIMER").fillAmount.ToString ("0.00"));
 		foreach (string o in new[] { "Giusta", "Sbagliata", "Tempo Scaduto" }) if (GameObject.Find (o) != null) righe.Add (o);
