@@ -8,12 +8,12 @@ public class Domanda
 {
 	public string Do,A,B,C,D;
 
-	public Domanda(string v1, string v2, string v3, string v4, string v5) {
-		Do = v1;
-		A = v2;
-		B = v3;
-		C = v4;
-		D = v5;
+	public Domanda(string domanda, string a, string b, string c, string d) {
+		Do = domanda;
+		A = a;
+		B = b;
+		C = c;
+		D = d;
 	}
 }
 
