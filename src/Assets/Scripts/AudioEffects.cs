@@ -40,7 +40,7 @@ public class AudioEffects : MonoBehaviour {
 					Sorgenti [7].Stop ();
 				}
 			} else {
-				if (!(n == 7)) {
+				if (n != 7) {
 					lastActived = n;
 					Sorgenti [n].Play ();
 				}
